@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public abstract class Interactable : MonoBehaviour {
+
+	public abstract void Interact ();
+
+}
