@@ -53,6 +53,7 @@ public class Bookshelf : Interactable
                 controller.centerText.text = "";
                 canQuitText = false;
                 controller.player.canMove = true;
+                hasInteracted = false;
             }
 
             if(controller.questionSelected == 1)

@@ -230,7 +230,7 @@ public class Controller : MonoBehaviour
                 int rand = 0;
                 while (true)
                 {
-                    rand = Random.Range(0, prostituteTalk.Length - 1);
+                    rand = Random.Range(0, prostituteTalk.Length);
                     if ((rand == 0 || rand == 1) && hasProstituteF && hasProstituteM)
                     {
                         continue;
@@ -250,7 +250,7 @@ public class Controller : MonoBehaviour
                 int rand = 0;
                 while (true)
                 {
-                    rand = Random.Range(0, prostituteTalk.Length - 1);
+                    rand = Random.Range(0, prostituteTalk.Length);
                     if ((rand == 0 || rand == 1) && hasProstituteF && hasProstituteM)
                     {
                         continue;

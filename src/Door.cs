@@ -121,9 +121,9 @@ public class Door : Interactable {
 			
 			else if (controller.questionSelected == 2)
 				controller.TypeWrite("It is. My village was taken by a flood on the first week, and now, two months all the crops are dying...\nThat's why I dedicated my life to the temple, and that's why we belive you'll help us!", controller.centerText, delegate() { stop = false; });
-			if (controller.questionSelected == 3)
+			else if (controller.questionSelected == 3)
 				controller.TypeWrite("N-no! Of course not...\nCan you not tell Tierri?", controller.centerText, delegate() { stop = false; });
-			if (controller.questionSelected == 4)
+			else if (controller.questionSelected == 4)
 				controller.TypeWrite("Well, ok... Tomorrow is the big day, huh? *snore*", controller.centerText, delegate() { stop = false; });
 			while (!(Input.GetKeyDown(KeyCode.Space) || Input.GetKeyDown(KeyCode.Z)) || stop) {
 				yield return null;
@@ -196,7 +196,7 @@ public class Door : Interactable {
 					controller.fade.color = Color.black;
 
 					stop = true;
-					controller.TypeWrite("The guard swings at you and after a sharp pain, all you see is darkness.", controller.centerText);
+					controller.TypeWrite("The guard swings at you and after a sharp pain, all you see is darkness.", controller.centerText, delegate() { stop = false; });
 					while (!(Input.GetKeyDown(KeyCode.Space) || Input.GetKeyDown(KeyCode.Z)) || stop) {
 						yield return null;
 					}
@@ -234,7 +234,7 @@ public class Door : Interactable {
 						controller.fade.color = Color.black;
 
 						stop = true;
-						controller.TypeWrite("The guard swings at you and after a sharp pain, all you see is darkness.", controller.centerText);
+						controller.TypeWrite("The guard swings at you and after a sharp pain, all you see is darkness.", controller.centerText, delegate() { stop = false; });
 						while (!(Input.GetKeyDown(KeyCode.Space) || Input.GetKeyDown(KeyCode.Z)) || stop) {
 							yield return null;
 						}
@@ -271,7 +271,7 @@ public class Door : Interactable {
 							controller.fade.color = Color.black;
 
 							stop = true;
-							controller.TypeWrite("The guard swings at you and after a sharp pain, all you see is darkness.", controller.centerText);
+							controller.TypeWrite("The guard swings at you and after a sharp pain, all you see is darkness.", controller.centerText, delegate() { stop = false; });
 							while (!(Input.GetKeyDown(KeyCode.Space) || Input.GetKeyDown(KeyCode.Z)) || stop) {
 								yield return null;
 							}
@@ -290,7 +290,7 @@ public class Door : Interactable {
 							controller.fade.color = Color.black;
 
 							stop = true;
-							controller.TypeWrite("The guard swings at you and after a sharp pain, all you see is darkness.", controller.centerText);
+							controller.TypeWrite("The guard swings at you and after a sharp pain, all you see is darkness.", controller.centerText, delegate() { stop = false; });
 							while (!(Input.GetKeyDown(KeyCode.Space) || Input.GetKeyDown(KeyCode.Z)) || stop) {
 								yield return null;
 							}

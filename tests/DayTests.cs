@@ -101,4 +101,15 @@ public class DayTests
         Room.Play("z");
         Assert.StartsWith("The hero escaped from his responsabilities", c.centerText.text);
     }
+
+    [Fact]
+    public void Escape_AWrongAnswerEndsInTheGuardsBlowAndDoom()
+    {
+        Controller c = Outside();
+        Room.Play(Room.Answer(1));
+        Room.Play("z");
+        Assert.Equal("The guard swings at you and after a sharp pain, all you see is darkness.", c.centerText.text);
+        Room.Play("z");
+        Assert.StartsWith("The hero died before he completed his assigned journey.", c.centerText.text);
+    }
 }

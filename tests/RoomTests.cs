@@ -80,6 +80,8 @@ public class RoomTests
     public void Guard_TalksOnDays1And2()
     {
         Controller c = Room.Open(Room.Day1(3));
+        // "Not now" at the bookshelf first: it must leave the guard's lines alone.
+        Room.Play(Room.To(c, 1), "z", "down", "z");
         Room.Play("right 300", "z");
         Assert.Equal("You knock on the door, awaking the guard outside.", c.centerText.text);
         Room.Play("z", "z");
@@ -92,6 +94,8 @@ public class RoomTests
         Assert.StartsWith("What?! Ha ha ha ha!", c.centerText.text);
         Room.Play("z", "down", "down", "z");
         Assert.Equal("Well, ok... Tomorrow is the big day, huh? *snore*", c.centerText.text);
+        Room.Play("z");
+        Assert.True(c.player.canMove && c.centerText.text == "");
     }
 
     [Fact]
