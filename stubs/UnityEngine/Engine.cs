@@ -82,7 +82,7 @@ namespace UnityEngine
             stillFrames = 0;
             for (int i = 0; i < 60 * FramesPerSecond && stillFrames < 3 * FramesPerSecond; i++)
             {
-                Run(1);
+                Frame();
             }
         }
 
@@ -172,9 +172,10 @@ namespace UnityEngine
                 List<string> shown = new List<string>();
                 foreach (Component c in o.components)
                 {
-                    if (c.Show() != null)
+                    string show = c.Show();
+                    if (show != null)
                     {
-                        shown.Add(c.Show());
+                        shown.Add(show);
                     }
                 }
                 BoxCollider2D box = o.GetComponent<BoxCollider2D>();
