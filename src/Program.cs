@@ -105,12 +105,11 @@ public static class Program
     }
 
     // A box standing on the object's position, as wide and high as given.
-    static BoxCollider2D Box(GameObject o, float width, float height)
+    static void Box(GameObject o, float width, float height)
     {
         BoxCollider2D box = o.AddComponent<BoxCollider2D>();
         box.size = new Vector2(width, height);
         box.offset = new Vector2(0, height / 2);
-        return box;
     }
 
     static GameObject Walker(string name, float x)
