@@ -139,9 +139,9 @@ public class Door : Interactable {
 			if (controller.isDisguised) {
 
                 while (controller.fade.color.a < 1) {
-                    Color a = controller.fade.color;
-                    a.a += 0.09f;
-                    controller.fade.color = a;
+                    Color color = controller.fade.color;
+                    color.a += 0.09f;
+                    controller.fade.color = color;
                     yield return null;
                 }
 
@@ -153,9 +153,9 @@ public class Door : Interactable {
 				controller.guard.SetActive(true);
 
                 while (controller.fade.color.a > 0) {
-                    Color a = controller.fade.color;
-                    a.a -= 0.09f;
-                    controller.fade.color = a;
+                    Color color = controller.fade.color;
+                    color.a -= 0.09f;
+                    controller.fade.color = color;
                     yield return null;
                 }
 
@@ -308,9 +308,9 @@ public class Door : Interactable {
 							}
 
 							while (controller.fade.color.a < 1) {
-								Color a = controller.fade.color;
-								a.a += 0.09f;
-								controller.fade.color = a;
+								Color color = controller.fade.color;
+								color.a += 0.09f;
+								controller.fade.color = color;
 								yield return null;
 							}
 
